@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Gardalor;
 using Gardalor.GUI;
-using Gardalor.GUI.ToolWindow;
 
 namespace GarvaNor
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Media;
-using Alarus.GUI;
+using Gardalor.GUI;
 
 namespace GarvaNor
 {
