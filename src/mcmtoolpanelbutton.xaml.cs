@@ -24,6 +24,9 @@ namespace GarvaNor
         public static readonly DependencyProperty ImageVisibilityProperty =
             DependencyProperty.Register("ImageVisibility", typeof(Visibility), typeof(McmToolPanelButton), new FrameworkPropertyMetadata(Visibility.Collapsed, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
+		public static readonly DependencyProperty TextProperty =
+			DependencyProperty.Register("Text", typeof(string), typeof(McmToolPanelButton));
+
 		public static readonly DependencyProperty IsSelectedProperty =
 			DependencyProperty.Register("IsSelected", typeof(bool), typeof(McmToolPanelButton), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 		public static readonly DependencyProperty IsShortcutViewProperty =
@@ -76,8 +79,8 @@ namespace GarvaNor
 
 		public string Text
 		{
-			get;
-			set;
+			get { return (string)GetValue(TextProperty); }
+			set { SetValue(TextProperty, value); }
 		}
 
 		public bool IsSelected
