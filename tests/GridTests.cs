@@ -40,12 +40,15 @@ public class GridTests
 		var gridController = new GridController(McmFiles.Storage(), null, null, null, null, null, null, null, null, null, null, null, null);
 		var raised = 0;
 		gridController.GridTypeChanged += () => raised++;
-		gridController.UpdateSelectedGridType(5);
-		gridController.UpdateSelectedGridType(9);
+		gridController.UpdateSelectedGridType(1);
+		Assert.Equal(0, raised);
+		gridController.UpdateSelectedGridType(2);
+		gridController.UpdateSelectedGridType(4);
 		Assert.Equal(1, raised);
-		gridController.UpdateSelectedGridType(100);
+		gridController.UpdateSelectedGridType(5);
 		Assert.Equal(2, raised);
-		gridController.UpdateSelectedGridType(0);
+		gridController.UpdateSelectedGridType(100);
+		gridController.UpdateSelectedGridType(25);
 		Assert.Equal(3, raised);
 		Assert.Empty(gridController.DisplayedChannels);
 	}
