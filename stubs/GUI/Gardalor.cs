@@ -45,7 +45,7 @@ namespace Gardalor
 
 		public static void Exception(Exception exception, string message)
 		{
-			System.Diagnostics.Trace.TraceError(message + ": " + exception);
+			GUISDK.Helpers.Log.Write(exception, message);
 		}
 	}
 
