@@ -96,6 +96,7 @@ namespace GarvaNor
 		{
 			PropertyChanged = null;
 			Closed = null;
+			_externalData.ConfigChanged -= UpdateChannelsTree;
 			_externalData = null;
 			_channelsBuilder.Dispose();
 		}
