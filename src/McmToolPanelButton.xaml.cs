@@ -1,9 +1,7 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
 using Gardalor.GUI;
 using GUISDK;

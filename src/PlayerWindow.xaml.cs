@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Markup;
 using Gardalor;
 using Gardalor.Archiving;
 using Gardalor.Config;
