@@ -2,10 +2,10 @@ using GUISDK.GuiEngine;
 
 namespace GarvaNor
 {
-    [View(typeof(PasswordDialogContent))]
     /// <summary>
     /// Локальная ViewModel для окна диалога запроса пароля
     /// </summary>
+    [View(typeof(PasswordDialogContent))]
     public class PasswordDialogContentVm : ViewModelWithOkCancelOptions
     {
         /// <summary>

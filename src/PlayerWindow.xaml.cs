@@ -28,12 +28,12 @@ using TimeZoneConverter;
 
 namespace GarvaNor
 {
+	/// <summary>
+	/// Main player window. It owns the grid controller and the loaded export files, and it
+	/// serves as the tool panel's external data source.
+	/// </summary>
 	internal partial class PlayerWindow : Window, IMcmToolPanelExternalData, IToolPanelMouseController, IPanelLogoExternalData
 	{
-		/// <summary>
-		/// Main player window. It owns the grid controller and the loaded export files, and it
-		/// serves as the tool panel's external data source.
-		/// </summary>
 		private readonly IMcmFilesStorage _mcmFilesStorage;
 
 		private readonly IPlayerAppTerminator _appTerminator;
@@ -72,11 +72,11 @@ namespace GarvaNor
 		{
 			add
 			{
-				base.PreviewMouseMove += value;
+				PreviewMouseMove += value;
 			}
 			remove
 			{
-				base.PreviewMouseMove -= value;
+				PreviewMouseMove -= value;
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace GarvaNor
 			{
 				_loadFilename = commandLineArgs[1];
 			}
-			base.LocationChanged += GridController.NotifyLocationChanged;
+			LocationChanged += GridController.NotifyLocationChanged;
 			GridController.GridTypeChanged += OnGridTypeChanged;
 			SdkGui.InitializeStandartResources();
 		}
@@ -165,14 +165,12 @@ namespace GarvaNor
 				DefaultExt = "*.mcm",
 				Filter = "MCM Files|*.mcm"
 			};
-			bool? nullable = dlg.ShowDialog();
 			// ShowDialog returns null or false on cancel; only true goes on.
-			if (nullable.GetValueOrDefault() && nullable.HasValue)
+			if (dlg.ShowDialog() == true)
 			{
-				string fileName = dlg.FileName;
 				// The result of TryAddFile is ignored, so a failed add still refreshes the grid
 				// with the current channels.
-				_mcmFilesStorage.TryAddFile(fileName);
+				_mcmFilesStorage.TryAddFile(dlg.FileName);
 				IEnumerable<Guid> availableChannels = GetDisplayedChannels();
 				// An empty grid, for example before any file was open, falls back to every channel
 				// in storage.
@@ -198,7 +196,7 @@ namespace GarvaNor
 			{
 				_needToReinitOnGridTypeChanged = true;
 				ReInit(availableChannels);
-				this.GridTypeChanged?.Invoke();
+				GridTypeChanged?.Invoke();
 			}
 			OnGridConfigChanged();
 		}
@@ -206,7 +204,7 @@ namespace GarvaNor
 		private void OnGridTypeChanged()
 		{
 			_needToReinitOnGridTypeChanged = false;
-			this.GridTypeChanged?.Invoke();
+			GridTypeChanged?.Invoke();
 			OnGridConfigChanged();
 		}
 
@@ -242,12 +240,12 @@ namespace GarvaNor
 			ReInit(_mcmFilesStorage.Channels);
 			McmToolPanelButton exitButton = new McmToolPanelButton(Localization.Strings.GUI.ToolPanel.Exit, PathIconDictionary.GetTemplateByName("Exit32Px"));
 			exitButton.SelectedByUser += exitButton_SelectedByUser;
-			McmPlayerToolPanel.Initialize(new ISidePanelButton[2]
+			McmPlayerToolPanel.Initialize(new ISidePanelButton[]
 			{
 				new ChannelsSelectorButton(this, _mcmFilesStorage),
 				exitButton
 			}, false);
-			this.ExternalDataInitialized?.Invoke();
+			ExternalDataInitialized?.Invoke();
 			// Attached after the first ReInit, so it does not fire during the startup build.
 			GridTypeChanged += delegate
 			{
@@ -329,12 +327,12 @@ namespace GarvaNor
 
 		private void OnGridConfigChanged()
 		{
-			this.ConfigChanged?.Invoke();
+			ConfigChanged?.Invoke();
 		}
 
 		private void RaiseGridClicked()
 		{
-			this.GridsMouseLeftButtonDown?.Invoke();
+			GridsMouseLeftButtonDown?.Invoke();
 		}
 
 		/// <summary>
