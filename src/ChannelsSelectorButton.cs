@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media;
 using Gardalor.GUI;
 using GUISDK.Helpers;
 using GUISDK.SidePanel;
@@ -23,7 +22,7 @@ namespace GarvaNor
         }
 
 		public ChannelsSelectorButton(IMcmToolPanelExternalData externalData, IMcmFilesStorage mcmFilesStorage)
-			: base(Localization.Strings.GUI.ToolPanel.Channels, (Geometry)PathIconDictionary.GetTemplateByName("Camera32Px"))
+			: base(Localization.Strings.GUI.ToolPanel.Channels, PathIconDictionary.GetTemplateByName("Camera32Px"))
 		{
 			if (mcmFilesStorage == null)
 				throw new ArgumentNullException("mcmFilesStorage");

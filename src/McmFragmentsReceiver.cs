@@ -52,8 +52,7 @@ namespace GarvaNor
 					// Only the first entry for srcId is used. Each fragment needs both times set,
 					// because .Value throws on null. Fragment ids are new on every call, so they
 					// can't be compared between calls.
-					var result = kvp.Value.Where(fragment => fragment.EndTime.Value >= fromTime && fragment.StartTime.Value <= toTime).Take(maxObjectsNum).Select(fragment => new VideoFragment(Guid.NewGuid(), new FrameLink(kvp.Key, fragment.StartTime.Value, null), new FrameLink(kvp.Key, fragment.EndTime.Value, null), FragmentTypes.Video)).ToList();
-					return result;
+					return kvp.Value.Where(fragment => fragment.EndTime.Value >= fromTime && fragment.StartTime.Value <= toTime).Take(maxObjectsNum).Select(fragment => new VideoFragment(Guid.NewGuid(), new FrameLink(kvp.Key, fragment.StartTime.Value, null), new FrameLink(kvp.Key, fragment.EndTime.Value, null), FragmentTypes.Video)).ToList();
 				}
 			}
 			return new List<VideoFragment>();

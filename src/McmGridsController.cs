@@ -86,8 +86,7 @@ namespace GarvaNor
 			var gridCapacity = localViewVm.GridType.TypeCapacity();
 			if (placeIndex >= gridCapacity)
 				return false;
-			var result = localViewVm.RemoveCellConfigByPosition(placeIndex);
-			return result;
+			return localViewVm.RemoveCellConfigByPosition(placeIndex);
 		}
 
 		public void SetMonitoringAlarmCell(int placeIndex)
