@@ -206,9 +206,9 @@ namespace GarvaNor
 		private void SetChannels(object o)
 		{
 			// The command parameter must print as "True" or "False", or bool.Parse throws.
-			var isChange = bool.Parse(o.ToString());
+			var isAutoGridSelectEnabled = bool.Parse(o.ToString());
 			SaveDisplayedConfig();
-			_externalData.SetChannels(_selectedChannels, isChange, true);
+			_externalData.SetChannels(_selectedChannels, isAutoGridSelectEnabled, true);
 		}
 	}
 }

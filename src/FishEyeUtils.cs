@@ -19,9 +19,9 @@ namespace GarvaNor
         {
             // Запишем из плэера все настройки минидомов в тип справочник IdChannels и  FishEyeSettings
             var fishEyeSettings = new Dictionary<Guid, FishEyeSettings>();
-            foreach (var mcmReaderRInfo in mcmFiles)
+            foreach (var mcmFileInfo in mcmFiles)
             {
-                foreach (var trackInfo in mcmReaderRInfo.TracksInfo)
+                foreach (var trackInfo in mcmFileInfo.TracksInfo)
                 {
                     if (!trackInfo.IsFishEyeChannel) continue;
                     var settings = new FishEyeSettings
